@@ -76,7 +76,7 @@ namespace Programmer_1121
 			{
 				bFoundNum = false;
 				// Only a per-character test: "x" can appear anywhere, and "0xx" or decimal text
-				// holding hex letters passes, then fails later in the conversion.
+				// holding hex letters passes, then the conversion gives 0.
 				for (j = 0; j < "xABCDEFabcdef0123456789".Length; j++)
 				{
 					if (sValue[i] == "xABCDEFabcdef0123456789"[j])
@@ -130,9 +130,12 @@ namespace Programmer_1121
 			}
 			catch (System.OverflowException excpt)
 			{
-				// Only overflow is caught here; a FormatException from malformed hex text
-				// propagates to the caller.
+				// Overflow is reported; malformed hex text such as "0xx1" gives 0 below.
 				MessageBox.Show ("Number too big. = " + excpt.ToString());
+				return 0;
+			}
+			catch (System.FormatException)
+			{
 				return 0;
 			}
 			return lValue;

@@ -89,22 +89,22 @@ namespace Programmer_1121
         public void SerializeCollection(string filename)
         {
 
-            // An empty script writes nothing, and an existing file keeps its old contents.
+            FileInfo info = new FileInfo(filename);
+            // The read-only flag is cleared first so that the delete and the rewrite can
+            // succeed.
+            if (info.Exists && (info.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                info.Attributes = info.Attributes & ~FileAttributes.ReadOnly;
+            try
+            {
+                File.Delete(filename);
+            }
+            catch
+            {
+            }
+
+            // An empty script writes nothing, so the old file is gone and a load finds no lines.
             if (scriptList.Count > 0)
             {
-                FileInfo info = new FileInfo(filename);
-                // The read-only flag is cleared first so that the delete and the rewrite can
-                // succeed.
-                if (info.Exists && (info.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
-                    info.Attributes = info.Attributes & ~FileAttributes.ReadOnly;
-                try
-                {
-                    File.Delete(filename);
-                }
-                catch
-                {
-                }
-
                 // convert our arraylist to an array of strings
                 scriptString = new string[scriptList.Count];
                 for (int i = 0; i < scriptList.Count; i++)
@@ -114,10 +114,15 @@ namespace Programmer_1121
 
                 XmlSerializer serializer = new XmlSerializer(typeof(CXmlScript));
 
-                // The writer is not closed if Serialize throws, which leaves the file locked.
                 TextWriter writer = new StreamWriter(filename);
-                serializer.Serialize(writer, this);
-                writer.Close();
+                try
+                {
+                    serializer.Serialize(writer, this);
+                }
+                finally
+                {
+                    writer.Close();
+                }
             }
         }
 

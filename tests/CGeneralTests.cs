@@ -19,6 +19,7 @@ namespace Programmer_1121.Tests
             Assert.Equal(0, CGeneral.GetValueFromText(""));
             Assert.Equal(0, CGeneral.GetValueFromText("1x"));
             Assert.Equal(0, CGeneral.GetValueFromText("12g"));
+            Assert.Equal(0, CGeneral.GetValueFromText("0xx1"));
         }
 
         [Fact]

@@ -51,10 +51,13 @@ namespace Programmer_1121.Tests
         }
 
         [Fact]
-        public void EmptyScriptWritesNoFileAndMissingOrBadFilesLoadAsNull()
+        public void EmptyScriptRemovesTheOldFileAndMissingOrBadFilesLoadAsNull()
         {
             string file = TempFile();
             CXmlScript script = new CXmlScript();
+            script.Add("Stop()");
+            script.SerializeCollection(file);
+            script.Clear();
             script.SerializeCollection(file);
             Assert.False(File.Exists(file));
             Assert.Null(script.DeSerializeCollection(file));
