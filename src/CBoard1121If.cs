@@ -17,7 +17,7 @@ namespace Programmer_1121
 		/// The native driver calls back through this signature, so its parameter order and types
 		/// must stay as they are.
 		/// </summary>
-		public delegate void MessageEventHandler(int id, int iMsg, String bString);
+		public delegate void MessageEventHandler(int id, int iMsg, String sText);
 		public event MessageEventHandler Message;
 
 		#endregion
@@ -177,11 +177,11 @@ namespace Programmer_1121
 		/// <summary>
 		/// Forwards driver messages to subscribers; with no subscribers the message is dropped.
 		/// </summary>
-		public void OnMessage(Int32 id, Int32 iMsg, String bText)
+		public void OnMessage(Int32 id, Int32 iMsg, String sText)
 		{
             if (Message != null)
             {
-                Message(id, iMsg, bText);
+                Message(id, iMsg, sText);
             }
 		}
 
