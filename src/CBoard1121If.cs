@@ -55,13 +55,13 @@ namespace Programmer_1121
         private static extern Int32 Board1121_GetVersion([Out, MarshalAs(UnmanagedType.LPArray, SizeConst = 51)] byte[] revDll);
         
 		[DllImport("Board1121.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern Int32 Board1121_GetDriverVersion(Int32 id, [Out, MarshalAs(UnmanagedType.LPArray, SizeConst = 51)] byte[] revDll);
+		private static extern Int32 Board1121_GetDriverVersion(Int32 id, [Out, MarshalAs(UnmanagedType.LPArray, SizeConst = 51)] byte[] rev);
 
 		[DllImport("Board1121.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern Int32 Board1121_GetBoardVersion(Int32 id, [Out, MarshalAs(UnmanagedType.LPArray, SizeConst = 51)] byte[] revDll);
+		private static extern Int32 Board1121_GetBoardVersion(Int32 id, [Out, MarshalAs(UnmanagedType.LPArray, SizeConst = 51)] byte[] rev);
 
 		[DllImport("Board1121.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern Int32 Board1121_GetFpgaVersion(Int32 id, [Out, MarshalAs(UnmanagedType.LPArray, SizeConst = 51)] byte[] revDll);
+		private static extern Int32 Board1121_GetFpgaVersion(Int32 id, [Out, MarshalAs(UnmanagedType.LPArray, SizeConst = 51)] byte[] rev);
 		#endregion
 
 		[DllImport("Board1121.dll", CallingConvention = CallingConvention.Cdecl)]
