@@ -162,9 +162,7 @@ namespace Programmer_1121
 		/// </summary>
 		public static string FormatHexNum(Int64 lNum)
 		{
-			string sOutput = "";
-			sOutput = String.Format("{0:X08}",lNum);
-			return sOutput;
+			return String.Format("{0:X08}",lNum);
 		}
 
 		/// <summary>
@@ -172,9 +170,7 @@ namespace Programmer_1121
 		/// </summary>
 		public static string FormatHexInt(Int32 iNum)
 		{
-			string sOutput = "";
-			sOutput = String.Format("{0:X08}",iNum);
-			return sOutput;
+			return String.Format("{0:X08}",iNum);
 		}
 
         public static string ByteArrayToStr(byte[] bData)
