@@ -102,7 +102,7 @@ namespace Programmer_1121
             {
             }
 
-            // An empty script writes nothing, so the old file is gone and a load finds no lines.
+            // An empty script writes nothing, so the old file is gone and a later load returns null.
             if (scriptList.Count > 0)
             {
                 // convert our arraylist to an array of strings
